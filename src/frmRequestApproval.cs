@@ -1802,9 +1802,8 @@ namespace Torbebex.Sol.Pay
 
 
 
-					// The cash cancellation reads only 8 bytes at offset 75, one fewer than the
-					// cash approval.
-					string sApprovalNo = krEncode.GetString(msgRead, 75, 8);
+					// The approval number is 9 bytes at offset 75, as in the cash approval.
+					string sApprovalNo = krEncode.GetString(msgRead, 75, 9);
 
 					sb.AppendLine("확인번호 : " + sUserNo);
 					sb.AppendLine("승인번호 : " + sApprovalNo);
