@@ -38,6 +38,9 @@ namespace Torbebex.Sol.Pay.Tests
 			return dialog;
 		}
 
+		/// <summary>
+		/// A card cancellation of 10,000 + 1,000 VAT, asked for with F3.
+		/// </summary>
 		private Dialog CancelCard(string originalNo)
 		{
 			Dialog dialog = new Dialog(RequestType.CARD_CANCEL, "COM3", this._van.Port);
@@ -50,7 +53,7 @@ namespace Torbebex.Sol.Pay.Tests
 			{
 				dialog.Type("txtCardNo", "4123456789012345");
 				dialog.Type("txtDate", Expiry);
-				dialog.Click("btnOK");
+				dialog.Press(Keys.F3);
 			});
 			return dialog;
 		}
