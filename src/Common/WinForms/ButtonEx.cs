@@ -16,18 +16,6 @@ namespace Torbebex.Sol.Common.WinForms
 		private Image _image = null;
 		private Size _imageSize = new Size(16, 16);
 
-		#region constructor
-
-		/// <summary>
-		/// Initialize
-		/// </summary>
-		public ButtonEx()
-		{
-			this.TextImageRelation = TextImageRelation.ImageBeforeText;
-		}
-
-		#endregion constructor
-
 		#region properties
 
 		/// <summary>
