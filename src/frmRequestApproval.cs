@@ -1841,9 +1841,7 @@ namespace Torbebex.Sol.Pay
 				{
 					System.Text.StringBuilder sb = new System.Text.StringBuilder();
 					sb.AppendLine("확인번호 : " + this.txtUserNo.Text);
-					// Unlike the other rejections, only the first 16-byte reason piece is read
-					// here.
-					sb.AppendLine("거절사유 : " + krEncode.GetString(msgRead, 42, 16));
+					sb.AppendLine("거절사유 : " + krEncode.GetString(msgRead, 42, 16)+krEncode.GetString(msgRead, 58, 16));
 					sb.AppendLine("거절코드 : " + krEncode.GetString(msgRead, 75, 8));
 					this.txtRetMsg.Text = "------ [현금영수증 승인취소 거절!!] ------\r\n"+ sb.ToString();
 					isFirst = false;
@@ -1852,7 +1850,7 @@ namespace Torbebex.Sol.Pay
 					this.pnlCashRequest.Focus();
 					this.txtUserNo.Focus();
 					this._res_msg.IsSuccess = false;
-					this._res_msg.RejectionReason = krEncode.GetString(msgRead, 42, 16);
+					this._res_msg.RejectionReason = krEncode.GetString(msgRead, 42, 16)+krEncode.GetString(msgRead, 58, 16);
 					this._res_msg.RejectionCode = krEncode.GetString(msgRead, 75, 8);
 					this.DialogResult = DialogResult.Cancel;
 				}

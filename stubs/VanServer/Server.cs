@@ -241,7 +241,7 @@ namespace VanServer
 			if(!long.TryParse(originalNo, out number) || !approvals.TryGetValue(number, out approval))
 			{
 				code = "7101";
-				return "원거래 없음";
+				return "원거래 내역이 없습니다";
 			}
 			if(approval.Total != total)
 			{

@@ -152,7 +152,7 @@ namespace Torbebex.Sol.Pay.Tests
 				PayResponseMsg res = dialog.Form.ResponseMsg;
 				Assert.Equal(DialogResult.Cancel, dialog.Result);
 				Assert.False(res.IsSuccess);
-				Assert.Equal("원거래 없음", res.RejectionReason.Trim());
+				Assert.Equal("원거래 내역이 없습니다", res.RejectionReason.Trim());
 				Assert.Equal("7101", res.RejectionCode.Trim());
 				Assert.StartsWith("------ [카드 승인취소 거절!!] ------", dialog.Text("txtRetMsg"));
 			});
@@ -193,6 +193,22 @@ namespace Torbebex.Sol.Pay.Tests
 				Assert.Equal(Today + "(000000001)", res.ApprovalDate);
 				Assert.Equal("현금영수증(소득공제) 취소", res.MessageTitle.Trim());
 				Assert.StartsWith("------ [현금영수증 승인취소 성공!!] ------", dialog.Text("txtRetMsg"));
+			});
+		}
+
+		[Fact]
+		public void CashReceiptCancellationOfAnUnknownApprovalIsRejectedWithTheWholeReason()
+		{
+			Dialog.Run("", delegate
+			{
+				Dialog dialog = this.CashReceipt(RequestType.CASH_CANCEL, false, "000000042");
+				PayResponseMsg res = dialog.Form.ResponseMsg;
+				Assert.Equal(DialogResult.Cancel, dialog.Result);
+				Assert.False(res.IsSuccess);
+				Assert.Equal("원거래 내역이 없습니다", res.RejectionReason.Trim());
+				Assert.Equal("7101", res.RejectionCode.Trim());
+				Assert.StartsWith("------ [현금영수증 승인취소 거절!!] ------", dialog.Text("txtRetMsg"));
+				Assert.Contains("거절사유 : 원거래 내역이 없습니다", dialog.Text("txtRetMsg"));
 			});
 		}
 
