@@ -1184,9 +1184,11 @@ namespace Torbebex.Sol.Pay
 					+ this.txtDate.Text;
 			}
 
-			// A stored card number longer than 20 characters counts as swipe data ("S"). Anything
-			// shorter counts as keyed ("K").
-			this._msg.EntryMode = (this._msg.CardNo.Length > 20) ? "S":"K";
+			// The entry mode is the one the swipe ("S") or the reset ("K") left, keyed when none.
+			if(this._msg.EntryMode == null || this._msg.EntryMode == "")
+			{
+				this._msg.EntryMode = "K";
+			}
 
 			this._msg.SignData = _ksnet.ShowSignPadDialog(InputType.SIGN, new string[]{"취소금액: " + (this._msg.CardPrice+this._msg.CardVATPrice).ToString("N0") + "원", "서명 부탁드립니다. ","",""});
 			
@@ -1618,7 +1620,7 @@ namespace Torbebex.Sol.Pay
 
 			if(result <= 0)
 			{
-				this.txtRetMsg.Text = "------ [현금영수증 승인 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, 256);
+				this.txtRetMsg.Text = "------ [현금영수증 승인 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
 				isFirst = false;
 			}
 			
@@ -1771,7 +1773,7 @@ namespace Torbebex.Sol.Pay
 
 			if(result <= 0)
 			{
-				this.txtRetMsg.Text = "------ [현금영수증 승인취소 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, 256);
+				this.txtRetMsg.Text = "------ [현금영수증 승인취소 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
 				isFirst = false;
 			}
 			

@@ -42,5 +42,30 @@ namespace Torbebex.Sol.Pay.Tests
 			listener.Stop();
 			return port;
 		}
+
+		/// <summary>
+		/// A port on 127.0.0.1 where a server takes one request and hangs up without a reply.
+		/// </summary>
+		public static int HangingUpPort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Thread thread = new Thread(delegate()
+			{
+				TcpClient client = listener.AcceptTcpClient();
+				NetworkStream stream = client.GetStream();
+				int last = 0;
+				int b;
+				while((b = stream.ReadByte()) >= 0 && !(last == 0x03 && b == 0x0D))
+				{
+					last = b;
+				}
+				client.Close();
+				listener.Stop();
+			});
+			thread.IsBackground = true;
+			thread.Start();
+			return ((IPEndPoint)listener.LocalEndpoint).Port;
+		}
 	}
 }

@@ -140,6 +140,8 @@ namespace Torbebex.Sol.Pay.Tests
 				Assert.Equal(Today + "(00000001)", res.ApprovalDate);
 				Assert.Equal("신용카드 취소정보", res.MessageTitle.Trim());
 				Assert.StartsWith("------ [카드 승인취소 성공!!] ------", dialog.Text("txtRetMsg"));
+				// The number and expiry were typed, so the cancellation went out as keyed.
+				Assert.Equal("K", dialog.Msg.EntryMode);
 			});
 		}
 
@@ -227,6 +229,28 @@ namespace Torbebex.Sol.Pay.Tests
 					dialog.Click("btnOK");
 				});
 				Assert.StartsWith("카드 승인 실패: ------ [카드 승인 실패!! -1] ------", dialog.Boxes[0]);
+				Assert.Equal(DialogResult.Cancel, dialog.Result);
+				Assert.False(dialog.Form.ResponseMsg.IsSuccess);
+			});
+		}
+
+		[Theory]
+		[InlineData(RequestType.CASH_APPROVAL, "------ [현금영수증 승인 실패!! 0] ------")]
+		[InlineData(RequestType.CASH_CANCEL, "------ [현금영수증 승인취소 실패!! 0] ------")]
+		public void CashReceiptShowsTheFailureWhenTheServerHangsUpWithoutAReply(RequestType type, string failure)
+		{
+			Dialog.Run("", delegate
+			{
+				Dialog dialog = new Dialog(type, "COM3", Van.HangingUpPort());
+				dialog.Msg.CashPrice = 1000;
+				dialog.Msg.Reserved2 = "000000001";
+				dialog.Msg.PayDate = Today;
+				dialog.Show(delegate
+				{
+					dialog.Type("txtUserNo", "010-1234-5678");
+					dialog.Click("btnOK");
+				});
+				Assert.StartsWith(failure, dialog.Text("txtRetMsg"));
 				Assert.Equal(DialogResult.Cancel, dialog.Result);
 				Assert.False(dialog.Form.ResponseMsg.IsSuccess);
 			});
