@@ -1346,7 +1346,7 @@ namespace Torbebex.Sol.Pay
 			{
 				// The buffer may be the untouched 189-byte array, so the length is capped to what
 				// the array holds.
-				this.txtRetMsg.Text = "------ [카드 승인 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
+				this.txtRetMsg.Text = "------ [카드 승인 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
 				MessageBox.Show(this.txtRetMsg.Text, "카드 승인 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				isFirst = false;
 			}
@@ -1502,7 +1502,7 @@ namespace Torbebex.Sol.Pay
 
 			if(result <= 0)
 			{
-				this.txtRetMsg.Text = "------ [카드 승인취소 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
+				this.txtRetMsg.Text = "------ [카드 승인취소 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
 				isFirst = false;
 			}
 			
@@ -1620,7 +1620,7 @@ namespace Torbebex.Sol.Pay
 
 			if(result <= 0)
 			{
-				this.txtRetMsg.Text = "------ [현금영수증 승인 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
+				this.txtRetMsg.Text = "------ [현금영수증 승인 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
 				isFirst = false;
 			}
 			
@@ -1773,7 +1773,7 @@ namespace Torbebex.Sol.Pay
 
 			if(result <= 0)
 			{
-				this.txtRetMsg.Text = "------ [현금영수증 승인취소 실패!! "+ result + "] ------\r\n" + System.Text.Encoding.GetEncoding("ks_c_5601-1987").GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
+				this.txtRetMsg.Text = "------ [현금영수증 승인취소 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
 				isFirst = false;
 			}
 			
