@@ -1288,7 +1288,7 @@ namespace Torbebex.Sol.Pay
 				// of 500 characters gives 227 + 500 = 727, written as "0727".
 				msgSend = string.Format("{0:0000}", 227 + msg.SignData.Length) + 
 							(STX) + 
-							string.Format("NA") +
+							"NA" +
 							string.Format("{0,-10:10}", msg.CATID) +
 							string.Format("{0,-8:8}", msg.BusinessNo.Replace("-", "").Length >= 8 ? msg.BusinessNo.Replace("-", "").Substring(0, 8) : msg.BusinessNo.Replace("-", "")) +
 							msg.MsgNo +
@@ -1363,7 +1363,7 @@ namespace Torbebex.Sol.Pay
 					// On approval, the approval number is the 8 bytes at offset 74 and the card
 					// name is the 16 bytes at offset 42.
 					string sApprovalNo = krEncode.GetString(msgRead, 74, 8);
-					System.Text.StringBuilder sb = new System.Text.StringBuilder();;
+					System.Text.StringBuilder sb = new System.Text.StringBuilder();
 					// The validation in RequestPayForCard required at least 10 characters, so the
 					// first 8 can be taken for the masked number.
 					sb.AppendLine("카드번호 : " + this.txtCardNo.Text.Substring(0, 8) + "********");
@@ -1454,7 +1454,7 @@ namespace Torbebex.Sol.Pay
 				// 500-character signature gives "0673".
 				msgSend = string.Format("{0:0000}", 173 + msg.SignData.Length) + 
 							(STX) + 
-							string.Format("NC") +
+							"NC" +
 							string.Format("{0,-10:10}", msg.CATID) +
 							string.Format("{0,-8:8}", msg.BusinessNo.Replace("-", "").Length >= 8 ? msg.BusinessNo.Replace("-", "").Substring(0, 8) : msg.BusinessNo.Replace("-", "")) +
 							msg.MsgNo +
@@ -1513,7 +1513,7 @@ namespace Torbebex.Sol.Pay
 				{
 
 					string sApprovalNo = krEncode.GetString(msgRead, 74, 8);
-					System.Text.StringBuilder sb = new System.Text.StringBuilder();;
+					System.Text.StringBuilder sb = new System.Text.StringBuilder();
 					sb.AppendLine("카드번호 : " + this.txtCardNo.Text.Substring(0, 8) + "********");
 					sb.AppendLine("카 드 명 : " + krEncode.GetString(msgRead, 42, 16));
 					sb.AppendLine("할부개월 : " + ((int.Parse(this.txtMonthly.Text) < 2) ? "일시불": this.txtMonthly.Text + "개월"));
@@ -1584,7 +1584,7 @@ namespace Torbebex.Sol.Pay
 				// characters by the format.
 				msgSend = "0250" + 
 							(STX) + 
-							string.Format("bq") + 
+							"bq" + 
 							string.Format("{0,-10:10}", msg.CATID) +
 							string.Format("{0,-8:8}", msg.BusinessNo.Replace("-", "").Length >= 8 ? msg.BusinessNo.Replace("-", "").Substring(0, 8) : msg.BusinessNo.Replace("-", "")) +
 							msg.MsgNo +
@@ -1633,7 +1633,7 @@ namespace Torbebex.Sol.Pay
 					// The cash approval number is 9 bytes at offset 75. The card replies use 8
 					// bytes at offset 74.
 					string sApprovalNo = krEncode.GetString(msgRead, 75, 9);
-					System.Text.StringBuilder sb = new System.Text.StringBuilder();;
+					System.Text.StringBuilder sb = new System.Text.StringBuilder();
 					string sUserNo = this.txtUserNo.Text.Replace("=", "");
 					// The identity number is masked for display. More than 14 characters keeps the
 					// first 8, otherwise the first 6. The star count comes from the unmasked text
@@ -1733,7 +1733,7 @@ namespace Torbebex.Sol.Pay
 			{
 				msgSend = "0273" + 
 							(STX) + 
-							string.Format("bs") + 
+							"bs" + 
 							string.Format("{0,-10:10}", msg.CATID) +
 							string.Format("{0,-8:8}", msg.BusinessNo.Replace("-", "").Length >= 8 ? msg.BusinessNo.Replace("-", "").Substring(0, 8) : msg.BusinessNo.Replace("-", "")) +
 							msg.MsgNo +
@@ -1783,7 +1783,7 @@ namespace Torbebex.Sol.Pay
 				if(isFirst && krEncode.GetString(msgRead, 31, 1) == ("O"))
 				{
 
-					System.Text.StringBuilder sb = new System.Text.StringBuilder();;
+					System.Text.StringBuilder sb = new System.Text.StringBuilder();
 					string sUserNo = this.txtUserNo.Text.Replace("=", "");
 					if(sUserNo.Length > 14) 
 					{
