@@ -1279,7 +1279,7 @@ namespace Torbebex.Sol.Pay
 			string msgSend = "";		//송신전문.
 			byte[] msgRead = new byte[189];		//수신전문.
 			int result = 0;					//소켓연결상태.
-			bool isFirst = true;
+			bool isSuccess = true;
 
 			#region Pos로 카드사에 전문전송 및 응답 처리
 			try
@@ -1339,7 +1339,7 @@ namespace Torbebex.Sol.Pay
 				System.Diagnostics.Trace.TraceError(ex.Message);
 				this.txtRetMsg.Text = "------ [카드승인 실패!!] ------\r\n" +ex.Message;
 				MessageBox.Show(this.txtRetMsg.Text, "카드 승인 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				isFirst = false;
+				isSuccess = false;
 			}
 
 			if(result <= 0)
@@ -1348,16 +1348,16 @@ namespace Torbebex.Sol.Pay
 				// the array holds.
 				this.txtRetMsg.Text = "------ [카드 승인 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
 				MessageBox.Show(this.txtRetMsg.Text, "카드 승인 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				isFirst = false;
+				isSuccess = false;
 			}
 			
 			//  결과 메시지 설정
 			try
 			{
 				// Byte 31 of the reply decides the outcome: "O" means approved. Anything else goes
-				// to the rejection branch. So does any earlier failure, because isFirst is already
+				// to the rejection branch. So does any earlier failure, because isSuccess is already
 				// false then.
-				if(isFirst && krEncode.GetString(msgRead, 31, 1) == ("O"))
+				if(isSuccess && krEncode.GetString(msgRead, 31, 1) == ("O"))
 				{
 
 					// On approval, the approval number is the 8 bytes at offset 74 and the card
@@ -1406,7 +1406,7 @@ namespace Torbebex.Sol.Pay
 					sb.AppendLine("거절사유 : " + krEncode.GetString(msgRead, 42, 16)+krEncode.GetString(msgRead, 58, 16));
 					sb.AppendLine("거절코드 : " + krEncode.GetString(msgRead, 74, 8));
 					this.txtRetMsg.Text = "------ [카드 승인 거절!!] ------\r\n"+ sb.ToString();
-					isFirst = false;
+					isSuccess = false;
 					MessageBox.Show(this.txtRetMsg.Text, "카드 승인 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					this.ResetControls();
 					this.pnlCardRequest.Focus();
@@ -1422,7 +1422,7 @@ namespace Torbebex.Sol.Pay
 			catch (Exception ex)
 			{
 				System.Diagnostics.Trace.TraceError("FrmRequestApproval::SendRequestCardMessage()-{0}-전문:{1}", ex.Message, krEncode.GetString(msgRead));
-				isFirst = false;
+				isSuccess = false;
 				this.ResetControls();
 				this.pnlCardRequest.Focus();
 				this.txtCardNo.Focus();
@@ -1431,8 +1431,8 @@ namespace Torbebex.Sol.Pay
 			}	
 			#endregion
 			// true only when the send succeeded and the reply was approved. Every failure path
-			// sets isFirst to false.
-			return isFirst;
+			// sets isSuccess to false.
+			return isSuccess;
 		}
 
 		public bool SendCancelCardMessage(PayRequestMsg msg)
@@ -1440,7 +1440,7 @@ namespace Torbebex.Sol.Pay
 			string msgSend = "";		//송신전문.
 			byte[] msgRead = new byte[189];		//수신전문.
 			int result = 0;					//소켓연결상태.
-			bool isFirst = true;
+			bool isSuccess = true;
 
 			// Cancellation amounts may arrive negative. Taking the absolute value keeps the
 			// nine-digit amount fields free of a "-" sign.
@@ -1497,19 +1497,19 @@ namespace Torbebex.Sol.Pay
 			{
 				System.Diagnostics.Trace.TraceError(ex.Message);
 				this.txtRetMsg.Text = "------ [카드 승인취소 실패!!] ------\r\n" +ex.Message;
-				isFirst = false;
+				isSuccess = false;
 			}
 
 			if(result <= 0)
 			{
 				this.txtRetMsg.Text = "------ [카드 승인취소 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
-				isFirst = false;
+				isSuccess = false;
 			}
 			
 			//  결과 메시지 설정
 			try
 			{
-				if(isFirst && krEncode.GetString(msgRead, 31, 1) == ("O"))
+				if(isSuccess && krEncode.GetString(msgRead, 31, 1) == ("O"))
 				{
 
 					string sApprovalNo = krEncode.GetString(msgRead, 74, 8);
@@ -1544,7 +1544,7 @@ namespace Torbebex.Sol.Pay
 					sb.AppendLine("거절사유 : " + krEncode.GetString(msgRead, 42, 16)+krEncode.GetString(msgRead, 58, 16));
 					sb.AppendLine("거절코드 : " + krEncode.GetString(msgRead, 74, 8));
 					this.txtRetMsg.Text = "------ [카드 승인취소 거절!!] ------\r\n"+ sb.ToString();
-					isFirst = false;
+					isSuccess = false;
 					MessageBox.Show(this.txtRetMsg.Text, "카드 승인취소 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					this.ResetControls();
 					this.pnlCardRequest.Focus();
@@ -1558,7 +1558,7 @@ namespace Torbebex.Sol.Pay
 			catch (Exception ex)
 			{
 				System.Diagnostics.Trace.TraceError("FrmRequestApproval::SendCancelCardMessage()-{0}-전문:{1}", ex.Message, krEncode.GetString(msgRead));
-				isFirst = false;
+				isSuccess = false;
 				this.ResetControls();
 				this.pnlCardRequest.Focus();
 				this.txtCardNo.Focus();
@@ -1566,7 +1566,7 @@ namespace Torbebex.Sol.Pay
 				this.DialogResult = DialogResult.Cancel;
 			}	
 			#endregion
-			return isFirst;
+			return isSuccess;
 		}
 
 		public bool SendRequestCashMessage(PayRequestMsg msg)
@@ -1574,7 +1574,7 @@ namespace Torbebex.Sol.Pay
 			string msgSend = string.Empty;	//송신전문.
 			byte[] msgRead = new byte[454];	//수신전문.
 			int result = 0;					//소켓연결상태.
-			bool isFirst = true;
+			bool isSuccess = true;
 
 			#region Pos로 카드사에 전문전송 및 응답 처리
 			try
@@ -1615,19 +1615,19 @@ namespace Torbebex.Sol.Pay
 			{
 				System.Diagnostics.Trace.TraceError(ex.Message);
 				this.txtRetMsg.Text = "------ [현금영수증 승인 실패!!] ------\r\n" +ex.Message;
-				isFirst = false;
+				isSuccess = false;
 			}
 
 			if(result <= 0)
 			{
 				this.txtRetMsg.Text = "------ [현금영수증 승인 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
-				isFirst = false;
+				isSuccess = false;
 			}
 			
 			//  결과 메시지 설정
 			try
 			{
-				if(isFirst && krEncode.GetString(msgRead, 31, 1) == ("O"))
+				if(isSuccess && krEncode.GetString(msgRead, 31, 1) == ("O"))
 				{
 
 					// The cash approval number is 9 bytes at offset 75. The card replies use 8
@@ -1691,7 +1691,7 @@ namespace Torbebex.Sol.Pay
 					sb.AppendLine("거절사유 : " + krEncode.GetString(msgRead, 42, 16)+krEncode.GetString(msgRead, 58, 16));
 					sb.AppendLine("거절코드 : " + krEncode.GetString(msgRead, 75, 8));
 					this.txtRetMsg.Text = "------ [현금영수증 승인 거절!!] ------\r\n"+ sb.ToString();
-					isFirst = false;
+					isSuccess = false;
 					MessageBox.Show(this.txtRetMsg.Text, "현금영수증 승인 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					this.ResetControls();
 					this.pnlCashRequest.Focus();
@@ -1705,7 +1705,7 @@ namespace Torbebex.Sol.Pay
 			catch (Exception ex)
 			{
 				System.Diagnostics.Trace.TraceError("FrmRequestApproval::SendRequestCashMessage()-{0}-전문:{1}", ex.Message, krEncode.GetString(msgRead));
-				isFirst = false;
+				isSuccess = false;
 				this.ResetControls();
 				this.pnlCashRequest.Focus();
 				this.txtUserNo.Focus();
@@ -1713,7 +1713,7 @@ namespace Torbebex.Sol.Pay
 				this.DialogResult = DialogResult.Cancel;
 			}
 			#endregion
-			return isFirst;
+			return isSuccess;
 		}
 
 		public bool SendCancelCashMessage(PayRequestMsg msg)
@@ -1721,7 +1721,7 @@ namespace Torbebex.Sol.Pay
 			string msgSend = "";		//송신전문.
 			byte[] msgRead = new byte[454];		//수신전문.
 			int result = 0;					//소켓연결상태.
-			bool isFirst = true;
+			bool isSuccess = true;
 
 			// Same as the card cancellation: the absolute value keeps the zero-padded amount
 			// fields unsigned.
@@ -1768,19 +1768,19 @@ namespace Torbebex.Sol.Pay
 			{
 				System.Diagnostics.Trace.TraceError(ex.Message);
 				this.txtRetMsg.Text = "------ [현금영수증 승인취소 실패!!] ------\r\n" +ex.Message;
-				isFirst = false;
+				isSuccess = false;
 			}
 
 			if(result <= 0)
 			{
 				this.txtRetMsg.Text = "------ [현금영수증 승인취소 실패!! "+ result + "] ------\r\n" + krEncode.GetString(msgRead, 0, Math.Min(msgRead.Length, 256));
-				isFirst = false;
+				isSuccess = false;
 			}
 			
 			//  결과 메시지 설정
 			try
 			{
-				if(isFirst && krEncode.GetString(msgRead, 31, 1) == ("O"))
+				if(isSuccess && krEncode.GetString(msgRead, 31, 1) == ("O"))
 				{
 
 					System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -1846,7 +1846,7 @@ namespace Torbebex.Sol.Pay
 					sb.AppendLine("거절사유 : " + krEncode.GetString(msgRead, 42, 16)+krEncode.GetString(msgRead, 58, 16));
 					sb.AppendLine("거절코드 : " + krEncode.GetString(msgRead, 75, 8));
 					this.txtRetMsg.Text = "------ [현금영수증 승인취소 거절!!] ------\r\n"+ sb.ToString();
-					isFirst = false;
+					isSuccess = false;
 					MessageBox.Show(this.txtRetMsg.Text, "현금영수증 승인취소 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					this.ResetControls();
 					this.pnlCashRequest.Focus();
@@ -1860,7 +1860,7 @@ namespace Torbebex.Sol.Pay
 			catch (Exception ex)
 			{
 				System.Diagnostics.Trace.TraceError("FrmRequestApproval::SendCancelCashMessage()-{0}-전문:{1}", ex.Message, krEncode.GetString(msgRead));
-				isFirst = false;
+				isSuccess = false;
 				
 				MessageBox.Show(this.txtRetMsg.Text, "현금영수증 승인취소 실패", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				this.ResetControls();
@@ -1870,7 +1870,7 @@ namespace Torbebex.Sol.Pay
 				this.DialogResult = DialogResult.Cancel;
 			}	
 			#endregion
-			return isFirst;
+			return isSuccess;
 		}
 
 		#endregion
